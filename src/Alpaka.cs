@@ -81,8 +81,19 @@ public class Alpaka : MonoBehaviour
     {
     }
 
+    /// <summary>
+    /// Puts the creature 1 unit outside the field, left or right at random, at a height within it,
+    /// so the first target that Run picks makes it walk back in.
+    /// </summary>
     public void ScreenOut()
     {
+        float x = am.area_top_l.position.x - 1f;
+        if (Random.Range(0, 2) == 1)
+        {
+            x = am.area_top_r.position.x + 1f;
+        }
+        float y = Random.Range(am.area_bottom.position.y, am.area_top_l.position.y);
+        transform.position = new Vector3(x, y, transform.position.z);
     }
 
     /// <summary>

@@ -38,7 +38,7 @@ public class AlpakaAnother : MonoBehaviour
     private Sprite GetWalkTexture()
     {
         walk_count++;
-        float v = 5f;
+        int v = 5;
         if (walk_count / v % 2 == 0)
         {
             return Textures.alpaka_escape_walk_1;

@@ -115,10 +115,8 @@ public class AlpakaEnemy : Alpaka
     {
         walk_count++;
 
-        float v = 9f;
-        // The float division makes the test true only when walk_count is a multiple of 18 (18/9 =
-        // 2, and 2 % 2 = 0). So frame 1 shows for single frames, and frame 2 shows the rest of the
-        // time.
+        // The frame flips every 9 calls, as in the base class.
+        int v = 9;
         if (walk_count / v % 2 == 0)
         {
             return Textures.alpaka_enemy_walk_1;

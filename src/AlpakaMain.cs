@@ -361,9 +361,7 @@ public class AlpakaMain : Alpaka {
                 next_food[i-1] = next_food[i];
             }
         }
-        // Clears slot 0 as well as the old last slot, so a queue of one entry ends up empty and no
-        // entry appears twice.
-        next_food[0] = null;
+        // Clears the old last slot, so no entry appears twice; a queue of one entry ends up empty.
         next_food[i-1] = null;
         
         if (current_food != null) {

@@ -401,8 +401,8 @@ public class AlpakaManager : MonoBehaviour
                     // With a start tick of 1, the CHARGE check in Update passes on the next frame,
                     // so every charging food comes back.
                     food_time[i] = 1;
-                    Data.SetString(".FOOD_CHARGE_TIME_" + i, food_time[i].ToString());
-                    Data.SetString(".FOOD_CHARGE_LIMIT_" + i, food_limit[i].ToString());
+                    Data.SetString("FOOD_CHARGE_TIME_" + i, food_time[i].ToString());
+                    Data.SetString("FOOD_CHARGE_LIMIT_" + i, food_limit[i].ToString());
                 }
             }
         }

@@ -217,7 +217,7 @@ public class Book : MonoBehaviour {
         {
             // Rare view always goes back to book 1; the rare page is saved for the next visit.
             wk = page;
-            page = page_prev[2];
+            page = page_prev[0];
             page_prev[2] = wk;
             rare_type = 0;
             book_type = 0;

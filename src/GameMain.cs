@@ -294,7 +294,7 @@ public class GameMain : MonoBehaviour {
 
 						// 導入画面を抜ける
 						} else if (SHOW_FIRST_QUERY) {
-							GetComponent<AudioSource> (). clip = bgm_2;
+							bgm.GetComponent<AudioSource> (). clip = bgm_2;
 							Data.ChangeAlpaka(1);
 							touch_count = 0;
 							SHOW_FIRST_QUERY = false;
@@ -586,13 +586,11 @@ public class GameMain : MonoBehaviour {
 			query_wait = true;
 
 			yield return new WaitForSeconds (1f);
-			// This dims through the renderer material, not SpriteRenderer.color as LightUp uses,
-			// so LightUp's reset does not undo this tint.
-			back.GetComponent <Renderer> ().material.color = new Color (0.8f, 0.8f, 0.8f, 1f);
+			back.color = new Color (0.8f, 0.8f, 0.8f, 1f);
 			yield return new WaitForSeconds (0.1f);
-			back.GetComponent <Renderer> ().material.color = new Color (0.6f, 0.6f, 0.6f, 1f);
+			back.color = new Color (0.6f, 0.6f, 0.6f, 1f);
 			yield return new WaitForSeconds (0.1f);
-			back.GetComponent <Renderer> ().material.color = new Color (0.4f, 0.4f, 0.4f, 1f);
+			back.color = new Color (0.4f, 0.4f, 0.4f, 1f);
 			yield return new WaitForSeconds (2f);
 			SHOW_LAST_QUERY = true;
 			query_wait = false;

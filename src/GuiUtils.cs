@@ -69,7 +69,7 @@ public class GuiUtilsGauge
 	/// finishes it, and current snaps to next. Without fix, only the target changes and Draw
 	/// animates toward it.
 	/// </summary>
-	public void SetNextValue(float next, bool fix)
+	public void SetNextValue(float next, bool fix = false)
 	{
 		float diff;
 

@@ -1,0 +1,81 @@
+// Starts the game as the program does, in a fresh data folder, and plays it through the start's
+// commands; reads what the game shows (look), prints and saves.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class Play : IDisposable
+{
+    public readonly StringWriter log = new StringWriter();
+    private readonly TextWriter console = Console.Out;
+
+    // Saved progress may be set through PlayerPrefs before Start.
+    public Play(string culture = "en-US")
+    {
+        CultureInfo.CurrentCulture = new CultureInfo(culture);
+        CultureInfo.CurrentCulture.ClearCachedData();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "alpaka-test-" + Guid.NewGuid());
+        // A new process: the game's static state starts again.
+        foreach (Type t in typeof(Data).Assembly.GetTypes()) t.TypeInitializer?.Invoke(null, null);
+        UnityEngine.Random.InitState(1);
+        Console.SetOut(log);
+    }
+
+    public Play Start()
+    {
+        Scene.Build();
+        PlayerLoop.Frame();
+        return this;
+    }
+
+    // Foods due at once (true) or still recharging (false).
+    public static void Foods(params bool[] due)
+    {
+        for (int i = 0; i < due.Length; i++)
+        {
+            PlayerPrefs.SetString("FOOD_CHARGE_TIME_" + i, due[i] ? "1" : DateTime.Now.Ticks.ToString());
+            PlayerPrefs.SetString("FOOD_CHARGE_LIMIT_" + i, due[i] ? "0" : "36000000000");
+        }
+    }
+
+    public void Do(params string[] commands)
+    {
+        foreach (string c in commands) Host.Command(c);
+    }
+
+    public List<string> Look() { return Host.Look(); }
+
+    // The look lines of a texture or sprite by name.
+    public List<string> Seen(string name)
+    {
+        return Look().Where(l => l.Split(' ')[1] == name).ToList();
+    }
+
+    public Vector2 Point(string line)
+    {
+        string[] w = line.Split(' ');
+        return new Vector2(float.Parse(w[w.Length - 2], CultureInfo.InvariantCulture), float.Parse(w[w.Length - 1], CultureInfo.InvariantCulture));
+    }
+
+    public void Tap(string name, int index = 0)
+    {
+        List<string> seen = Seen(name);
+        Assert.True(seen.Count > index, name + " is not on the screen");
+        Vector2 p = Point(seen[index]);
+        PlayerLoop.Tap(p.x, p.y);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        PlayerPrefs.Save();
+        Directory.Delete(Application.persistentDataPath, true);
+        Assert.Equal(0, PlayerLoop.errors);
+    }
+}
