@@ -71,6 +71,33 @@ public class Play : IDisposable
         PlayerLoop.Tap(p.x, p.y);
     }
 
+    // Knocks down the first food on the screen, then absorbs it.
+    public void Feed()
+    {
+        Tap("alpaka");
+        Do("wait 2");
+        Vector2 p = Point(Seen("alpaka").First(l => l.Split(' ')[2] == "alpaka_1_down"));
+        PlayerLoop.Tap(p.x, p.y);
+        Do("wait 2");
+    }
+
+    // Runs frames until what is seen fits, for at most the given seconds.
+    public bool Until(float seconds, Func<List<string>, bool> fits)
+    {
+        for (float t = 0; t < seconds; t += 0.1f)
+        {
+            if (fits(Look())) return true;
+            PlayerLoop.Run(0.1f);
+        }
+        return fits(Look());
+    }
+
+    // A tap on a GUI rect (origin top-left), as the player taps a button drawn inside a bigger image.
+    public void Tap(Rect r)
+    {
+        PlayerLoop.Tap(r.center.x, Screen.height - r.center.y);
+    }
+
     public void Dispose()
     {
         Console.SetOut(console);
