@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,12 @@ public class Play : IDisposable
     public readonly StringWriter log = new StringWriter();
     private readonly TextWriter console = Console.Out;
 
+    // The game's static fields as a new process has them.
+    private static readonly List<(FieldInfo, object)> statics = typeof(Data).Assembly.GetTypes()
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly)
+        .Select(f => (f, f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null))).ToList();
+
     // Saved progress may be set through PlayerPrefs before Start.
     public Play(string culture = "en-US")
     {
@@ -22,7 +29,7 @@ public class Play : IDisposable
         CultureInfo.CurrentCulture.ClearCachedData();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "alpaka-test-" + Guid.NewGuid());
         // A new process: the game's static state starts again.
-        foreach (Type t in typeof(Data).Assembly.GetTypes()) t.TypeInitializer?.Invoke(null, null);
+        foreach (var (field, value) in statics) field.SetValue(null, value is Array a ? a.Clone() : value);
         UnityEngine.Random.InitState(1);
         Console.SetOut(log);
     }
