@@ -262,6 +262,7 @@ public class JobTests
         play.Do("wait 1");
         Assert.Contains("WebMediator.PlayVideo", play.log.ToString());
         Assert.Equal(10, play.Seen("alpaka").Count);
+        Assert.Equal("1", PlayerPrefs.GetString("FOOD_CHARGE_TIME_9"));
     }
 
     [Fact]

@@ -267,3 +267,109 @@ public class TouchRules
         Assert.Empty(play.Seen("optout"));
     }
 }
+
+public class FieldRules
+{
+    static float Share(Play play, string name, string first, string second)
+    {
+        int a = 0, b = 0;
+        for (int i = 0; i < 300; i++)
+        {
+            play.Do("wait 0.03");
+            foreach (string l in play.Seen(name))
+            {
+                if (l.Split(' ')[2] == first) a++;
+                if (l.Split(' ')[2] == second) b++;
+            }
+        }
+        Assert.True(a + b > 30);
+        return (float)a / (a + b);
+    }
+
+    [Fact]
+    public void Three_taps_in_a_row_knock_down_all_three_foods()
+    {
+        using var play = new Play();
+        Play.Foods(true, true, true);
+        play.Start().Do("wait 10");
+        play.Tap("alpaka", 0);
+        play.Tap("alpaka", 1);
+        play.Tap("alpaka", 2);
+        play.Do("wait 4");
+        Assert.Equal(3, play.Seen("alpaka").Count(l => l.Split(' ')[2] == "alpaka_1_down"));
+    }
+
+    [Fact]
+    public void A_tap_hits_the_food_under_it_and_never_the_pet_on_layer_2()
+    {
+        using var play = new Play();
+        Play.Foods(true);
+        play.Start().Do("wait 8");
+        Transform food = GameObject.Find("alpaka").transform;
+        GameObject.Find("alpaka_main").transform.position = food.position - new Vector3(0, 0, 1);
+        play.Tap("alpaka");
+        play.Do("wait 2");
+        Assert.Equal("alpaka_1_down", play.Seen("alpaka")[0].Split(' ')[2]);
+    }
+
+    [Fact]
+    public void A_food_that_comes_back_walks_in_from_outside_the_field()
+    {
+        using var play = new Play();
+        Play.Foods(true);
+        play.Start().Do("wait 0.1");
+        float x = play.Point(play.Seen("alpaka")[0]).x;
+        Assert.True(x < 32 || x > 608);
+        play.Do("wait 8");
+        x = play.Point(play.Seen("alpaka")[0]).x;
+        Assert.True(x >= 32 && x <= 608);
+    }
+
+    [Fact]
+    public void A_hit_on_the_rival_moves_its_hp_bar_and_the_power_bar()
+    {
+        using var play = new Play();
+        PlayerPrefs.SetInt("ALPAKA_LEVEL", 6);
+        PlayerPrefs.SetInt("ENDING_ENABLED_0", 1);
+        PlayerPrefs.SetInt("ENDING_ENABLED_1", 1);
+        PlayerPrefs.SetInt("ENEMY_ENABLE", 1);
+        PlayerPrefs.SetInt("POWER", 60);
+        PlayerPrefs.SetInt("ENEMY_HP", 200);
+        play.Start().Do("wait 3");
+        float hp = GuiResources.enemy_gauge.rect_gauge.width;
+        Assert.True(GuiResources.power_gauge.rect_gauge.width > 90);
+        play.Tap("enemy");
+        play.Do("wait 3");
+        Assert.Equal(hp * 170 / 200, GuiResources.enemy_gauge.rect_gauge.width, 0.01f);
+        Assert.Equal(0, GuiResources.power_gauge.rect_gauge.width);
+    }
+
+    [Fact]
+    public void Walks_of_the_rival_and_the_runaway_show_both_frames_in_turn()
+    {
+        using var play = new Play();
+        PlayerPrefs.SetInt("ALPAKA_LEVEL", 6);
+        PlayerPrefs.SetInt("ENEMY_ENABLE", 1);
+        PlayerPrefs.SetInt("ENEMY_HP", 200);
+        play.Start().Do("wait 5");
+        Assert.InRange(Share(play, "enemy", "alpaka_7_walk_1", "alpaka_7_walk_2"), 0.35f, 0.65f);
+        Textures.LoatAnother();
+        GameObject.Find("another").GetComponent<AlpakaAnother>().Escape();
+        Assert.InRange(Share(play, "another", "alpaka_2_walk_1", "alpaka_2_walk_2"), 0.35f, 0.65f);
+    }
+
+    [Fact]
+    public void The_consent_button_keeps_its_place_on_screen_at_the_second_kinds_zoom()
+    {
+        using var play = new Play("de-DE");
+        PlayerPrefs.SetInt("ALPAKA_TYPE", 1);
+        PlayerPrefs.SetInt("ALPAKA_LEVEL", 6);
+        play.Start().Do("wait 1");
+        Assert.Equal(7, Camera.main.orthographicSize);
+        play.Tap("icon_status");
+        play.Do("wait 0.1");
+        Assert.Equal(new Vector2(570, 902).ToString(), play.Point(play.Seen("optout")[0]).ToString());
+        play.Tap("optout");
+        Assert.Contains("WebMediator.SetConsentForm", play.log.ToString());
+    }
+}
