@@ -292,9 +292,12 @@ public class FieldRules
         using var play = new Play();
         Play.Foods(true, true, true);
         play.Start().Do("wait 10");
-        play.Tap("alpaka", 0);
-        play.Tap("alpaka", 1);
-        play.Tap("alpaka", 2);
+        // Apart, and the pet far off, so that all three are queued before it reaches the first.
+        GameObject.Find("alpaka_main").transform.position = new Vector3(-12, 0, 0);
+        AlpakaManager am = GameObject.Find("AlpakaManager").GetComponent<AlpakaManager>();
+        for (int i = 0; i < 3; i++) am.foods[i].transform.position = new Vector3(-2.5f + 2.5f * i, -1, 0);
+        play.Do("wait 0.1");
+        for (int i = 0; i < 3; i++) play.Tap("alpaka", i);
         play.Do("wait 4");
         Assert.Equal(3, play.Seen("alpaka").Count(l => l.Split(' ')[2] == "alpaka_1_down"));
     }
