@@ -12,6 +12,17 @@ public class JobTests
         return play.Look().Where(l => l.Contains(" y:12,") && l.Contains(" w:12,")).Select(l => l.Split(' ')[1]).ToList();
     }
 
+    // A food tipping a level 1 gauge over, and the level-up that follows.
+    static void LevelUpFromLevel1(Play play)
+    {
+        PlayerPrefs.SetInt("ALPAKA_LEVEL", 1);
+        PlayerPrefs.SetInt("ALPAKA_EXP", 38);
+        Play.Foods(true);
+        play.Start().Do("wait 6");
+        play.Feed();
+        play.Do("wait 10");
+    }
+
     [Fact]
     public void Start_loads_progress_shows_the_hud_and_the_first_description()
     {
@@ -49,12 +60,7 @@ public class JobTests
     public void Level_up_loads_the_next_form_and_restarts_the_gauge()
     {
         using var play = new Play();
-        PlayerPrefs.SetInt("ALPAKA_LEVEL", 1);
-        PlayerPrefs.SetInt("ALPAKA_EXP", 38);
-        Play.Foods(true);
-        play.Start().Do("wait 6");
-        play.Feed();
-        play.Do("wait 10");
+        LevelUpFromLevel1(play);
         Assert.Equal(2, PlayerPrefs.GetInt("ALPAKA_LEVEL"));
         Assert.Equal(1, PlayerPrefs.GetInt("LEVEL_ENABLED_0_2"));
         Assert.StartsWith("alpaka_3_", play.Seen("alpaka_main")[0].Split(' ')[2]);
@@ -80,21 +86,11 @@ public class JobTests
         Assert.Contains("audio bgm bgm_2 volume 1.0", play.Look());
     }
 
-    static void Rival(int power, int hp)
-    {
-        PlayerPrefs.SetInt("ALPAKA_LEVEL", 6);
-        PlayerPrefs.SetInt("ENDING_ENABLED_0", 1);
-        PlayerPrefs.SetInt("ENDING_ENABLED_1", 1);
-        PlayerPrefs.SetInt("ENEMY_ENABLE", 1);
-        PlayerPrefs.SetInt("POWER", power);
-        PlayerPrefs.SetInt("ENEMY_HP", hp);
-    }
-
     [Fact]
     public void Rival_at_full_power_takes_a_hit()
     {
         using var play = new Play();
-        Rival(55, 200);
+        Play.Rival(55, 200);
         Play.Foods(true);
         play.Start().Do("wait 6");
         play.Feed();
@@ -110,7 +106,7 @@ public class JobTests
     public void Ending_plays_its_sequence_and_is_saved()
     {
         using var play = new Play();
-        Rival(60, 30);
+        Play.Rival(60, 30);
         play.Start().Do("wait 1");
         play.Tap("enemy");
         var seen = new List<string>();
@@ -295,12 +291,7 @@ public class JobTests
     {
         using var play = new Play();
         for (int i = 0; i < 4; i++) PlayerPrefs.SetInt("ENDING_ENABLED_" + i, 1);
-        PlayerPrefs.SetInt("ALPAKA_LEVEL", 1);
-        PlayerPrefs.SetInt("ALPAKA_EXP", 38);
-        Play.Foods(true);
-        play.Start().Do("wait 6");
-        play.Feed();
-        play.Do("wait 10");
+        LevelUpFromLevel1(play);
         Assert.Equal(1, PlayerPrefs.GetInt("RARE"));
         Assert.StartsWith("alpaka_rare_", play.Seen("alpaka_main")[0].Split(' ')[2]);
         Assert.Equal(1, PlayerPrefs.GetInt("RARE_ENABLED_" + PlayerPrefs.GetInt("RARE_LEEVL")));

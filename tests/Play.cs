@@ -51,6 +51,17 @@ public class Play : IDisposable
         }
     }
 
+    // Level 6 with the rival out.
+    public static void Rival(int power, int hp)
+    {
+        PlayerPrefs.SetInt("ALPAKA_LEVEL", 6);
+        PlayerPrefs.SetInt("ENDING_ENABLED_0", 1);
+        PlayerPrefs.SetInt("ENDING_ENABLED_1", 1);
+        PlayerPrefs.SetInt("ENEMY_ENABLE", 1);
+        PlayerPrefs.SetInt("POWER", power);
+        PlayerPrefs.SetInt("ENEMY_HP", hp);
+    }
+
     public void Do(params string[] commands)
     {
         foreach (string c in commands) Host.Command(c);

@@ -246,6 +246,21 @@ public class TouchRules
     }
 
     [Fact]
+    public void Reward_no_closes_the_prompt_and_re_arms_the_video()
+    {
+        using var play = new Play();
+        PlayerPrefs.SetInt("ALPAKA_LEVEL", 1);
+        Play.Foods(true, false, false, false, false, false, false, false, false, false);
+        play.Start().Do("wait 6");
+        play.Feed();
+        play.Tap("bt_reward_en");
+        play.Tap(GuiResources.reward_no.rect);
+        Assert.Empty(play.Seen("rewardvideo_en"));
+        Assert.Single(play.Seen("bt_reward_en"));
+        Assert.Equal(2, play.log.ToString().Split("WebMediator.LoadVideo").Length - 1);
+    }
+
+    [Fact]
     public void Review_refuse_hides_the_icon_for_good()
     {
         using var play = new Play("ja-JP");
@@ -332,12 +347,7 @@ public class FieldRules
     public void A_hit_on_the_rival_moves_its_hp_bar_and_the_power_bar()
     {
         using var play = new Play();
-        PlayerPrefs.SetInt("ALPAKA_LEVEL", 6);
-        PlayerPrefs.SetInt("ENDING_ENABLED_0", 1);
-        PlayerPrefs.SetInt("ENDING_ENABLED_1", 1);
-        PlayerPrefs.SetInt("ENEMY_ENABLE", 1);
-        PlayerPrefs.SetInt("POWER", 60);
-        PlayerPrefs.SetInt("ENEMY_HP", 200);
+        Play.Rival(60, 200);
         play.Start().Do("wait 3");
         float hp = GuiResources.enemy_gauge.rect_gauge.width;
         Assert.True(GuiResources.power_gauge.rect_gauge.width > 90);
@@ -351,9 +361,7 @@ public class FieldRules
     public void Walks_of_the_rival_and_the_runaway_show_both_frames_in_turn()
     {
         using var play = new Play();
-        PlayerPrefs.SetInt("ALPAKA_LEVEL", 6);
-        PlayerPrefs.SetInt("ENEMY_ENABLE", 1);
-        PlayerPrefs.SetInt("ENEMY_HP", 200);
+        Play.Rival(0, 200);
         play.Start().Do("wait 5");
         Assert.InRange(Share(play, "enemy", "alpaka_7_walk_1", "alpaka_7_walk_2"), 0.35f, 0.65f);
         Textures.LoatAnother();
@@ -374,5 +382,24 @@ public class FieldRules
         Assert.Equal(new Vector2(570, 902).ToString(), play.Point(play.Seen("optout")[0]).ToString());
         play.Tap("optout");
         Assert.Contains("WebMediator.SetConsentForm", play.log.ToString());
+    }
+}
+
+public class StartRules
+{
+    [Theory]
+    [InlineData(6, 0, 0)]
+    [InlineData(6, 1, 1)]
+    [InlineData(7, 0, 2)]
+    [InlineData(7, 1, 3)]
+    public void Level_6_and_7_saves_take_their_ending_branch(int level, int type, int ending)
+    {
+        using var play = new Play();
+        PlayerPrefs.SetInt("ALPAKA_LEVEL", level);
+        PlayerPrefs.SetInt("ALPAKA_TYPE", type);
+        play.Start().Do("wait 1");
+        Assert.Equal(1, PlayerPrefs.GetInt("ENDING_ENABLED_" + ending));
+        Assert.Equal(1, PlayerPrefs.GetInt("ENDING_NOW"));
+        Assert.Single(play.Seen("icon_retry"));
     }
 }
