@@ -37,8 +37,6 @@ namespace UnityEngine
         {
             PlayerLoop.destroy.Add(obj);
         }
-
-        public override string ToString() { return name; }
     }
 
     public class GameObject : Object
