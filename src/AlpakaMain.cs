@@ -65,10 +65,13 @@ public class AlpakaMain : Alpaka {
         }
     }
 
+    bool swinging = false;
+
     IEnumerator DoDamage () { 
-        // Skips the hit while an attack sprite is still showing, so repeated calls during the
-        // swing cannot deal damage twice.
-        if (sr.sprite != Textures.alpaka_attack_1 && sr.sprite != Textures.alpaka_attack_2) {
+        // Skips the hit while a swing is under way (until its Damage call), so repeated calls
+        // during the swing cannot deal damage twice.
+        if (!swinging) {
+            swinging = true;
             // Keeps the target captured before the yields; current_food may be reassigned by
             // SetNextAttackFood while this coroutine waits.
             Alpaka f = current_food;
@@ -104,6 +107,7 @@ public class AlpakaMain : Alpaka {
             }
             am.game_main.PlayAttack();
             f.Damage ();
+            swinging = false;
             
             yield return new WaitForSeconds ( 1.0f );
             
@@ -205,9 +209,9 @@ public class AlpakaMain : Alpaka {
         float x = Vector3.Distance(this.transform.position, this.target);
         
         // Within 1 unit the hit starts and the queue advances at once; the DAMAGE check stops a
-        // second hit on food that is already reacting.
+        // second hit on food that is already reacting, and a swing under way makes it wait.
         if (x < 1f) {
-            if (current_food != null && current_food.state != STATE.DAMAGE) {
+            if (current_food != null && current_food.state != STATE.DAMAGE && !swinging) {
                 StartCoroutine(DoDamage());
                 SetNextAttackFood();
             }

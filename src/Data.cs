@@ -47,7 +47,7 @@ public class Data : MonoBehaviour {
     public static int rare = 0;
     public static int rare_level = 0;
 
-    public static string[] INIT_DATA_STR = new string[9] {"POWER","ENEMY_HP","ENEMY_ENABLE","ALPAKA_LEVEL","ALPAKA_EXP","ALPAKA_TYPE","RARE","RARE_LEVEL","ENDING_NOW"};
+    public static string[] INIT_DATA_STR = new string[9] {"POWER","ENEMY_HP","ENEMY_ENABLE","ALPAKA_LEVEL","ALPAKA_EXP","ALPAKA_TYPE","RARE","RARE_LEEVL","ENDING_NOW"};
 
     public const int YES = 1;
     public const int NO = 0;
@@ -437,8 +437,7 @@ public class Data : MonoBehaviour {
             rare = YES;
             SetInt("RARE_ENABLED_"+rare_rand,YES);
             SetInt("RARE",YES);
-            // The key "RARE_LEEVL" must match the one read in Init, and it also differs from the
-            // "RARE_LEVEL" entry in INIT_DATA_STR.
+            // The key "RARE_LEEVL" must match the one read in Init and the entry in INIT_DATA_STR.
             SetInt("RARE_LEEVL",rare_rand);
         }else
         {

@@ -146,6 +146,7 @@ public class JobTests
         PlayerPrefs.SetInt("ALPAKA_LEVEL", 6);
         PlayerPrefs.SetInt("ALPAKA_TYPE", 1);
         PlayerPrefs.SetInt("ENDING_NOW", 1);
+        PlayerPrefs.SetInt("RARE_LEEVL", 2);
         PlayerPrefs.SetInt("ENDING_ENABLED_1", 1);
         PlayerPrefs.SetInt("LEVEL_ENABLED_1_6", 1);
         PlayerPrefs.SetInt(".VOLUME_OFF", 1);
@@ -160,6 +161,7 @@ public class JobTests
         Assert.Equal(0, PlayerPrefs.GetInt("ALPAKA_LEVEL"));
         Assert.Equal(0, PlayerPrefs.GetInt("ALPAKA_TYPE"));
         Assert.Equal(0, PlayerPrefs.GetInt("ENDING_NOW"));
+        Assert.Equal(0, PlayerPrefs.GetInt("RARE_LEEVL"));
         Assert.Equal(1, PlayerPrefs.GetInt("ENDING_ENABLED_1"));
         Assert.Equal(1, PlayerPrefs.GetInt("LEVEL_ENABLED_1_6"));
         Assert.Equal(1, PlayerPrefs.GetInt(".VOLUME_OFF"));

@@ -318,6 +318,23 @@ public class FieldRules
     }
 
     [Fact]
+    public void A_food_tapped_next_to_the_one_being_hit_is_knocked_down_too()
+    {
+        using var play = new Play();
+        Play.Foods(true, true);
+        play.Start().Do("wait 10");
+        // The second food stands where the pet stops to hit the first, coming from the left.
+        GameObject.Find("alpaka_main").transform.position = new Vector3(-12, -1, 0);
+        AlpakaManager am = GameObject.Find("AlpakaManager").GetComponent<AlpakaManager>();
+        for (int i = 0; i < 2; i++) am.foods[i].transform.position = new Vector3(-i, -1, 0);
+        play.Do("wait 0.1");
+        var foods = play.Seen("alpaka").OrderByDescending(l => play.Point(l).x).ToList();
+        foreach (string food in foods) PlayerLoop.Tap(play.Point(food).x, play.Point(food).y);
+        play.Do("wait 4");
+        Assert.Equal(2, play.Seen("alpaka").Count(l => l.Split(' ')[2] == "alpaka_1_down"));
+    }
+
+    [Fact]
     public void A_tap_hits_the_food_under_it_and_never_the_pet_on_layer_2()
     {
         using var play = new Play();
