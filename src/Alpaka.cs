@@ -186,6 +186,8 @@ public class Alpaka : MonoBehaviour
     }
     public void Stop()
     {
+        // The idle wait of ChangeTarget ends here too, so a later Run starts the only one.
+        StopAllCoroutines();
         running = false;
         sr.enabled = false;
         gameObject.layer = 2;
@@ -412,12 +414,12 @@ public class Alpaka : MonoBehaviour
             rare = 0;
         }
         int type = Data.alpaka_type;
-        if (prev)
+        if (prev && food_id == -1)
         {
             rare = Data.prev_rare;
             if (Data.prev_rare == 1)
             {
-                level = Data.rare_level;
+                level = Data.prev_rare_level;
             } else
             {
                 level = Data.prev_level;

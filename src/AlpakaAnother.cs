@@ -54,13 +54,19 @@ public class AlpakaAnother : MonoBehaviour
         if (am.transform.position.x > transform.position.x)
         {
             target = target_r;
-            // When it heads right, the art is mirrored. The flip is not undone, so a second Escape
-            // to the right would face it left again.
-            transform.localScale = new Vector3(transform.localScale.x * -1, transform.localScale.y, transform.localScale.z);
+            // When it heads right, the art is mirrored; heading left, it faces left again.
+            if (transform.localScale.x > 0)
+            {
+                transform.localScale = new Vector3(transform.localScale.x * -1, transform.localScale.y, transform.localScale.z);
+            }
         }
         else
         {
             target = target_l;
+            if (transform.localScale.x < 0)
+            {
+                transform.localScale = new Vector3(transform.localScale.x * -1, transform.localScale.y, transform.localScale.z);
+            }
         }
         sr.enabled = true;
         running = true;

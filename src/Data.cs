@@ -222,9 +222,9 @@ public class Data : MonoBehaviour {
             ret = true;
         }
         SetInt("ALPAKA_EXP",exp);
-        // total_exp is clamped so it never exceeds EXP_MAX (2969).
-        if(total_exp + exp <= EXP_MAX){
-            total_exp = total_exp + exp;
+        // total_exp adds the gained exp and is clamped so it never exceeds EXP_MAX (2969).
+        if(total_exp + _exp <= EXP_MAX){
+            total_exp = total_exp + _exp;
         }else{
             total_exp = EXP_MAX;
         }

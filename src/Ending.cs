@@ -24,8 +24,8 @@ public class Ending : MonoBehaviour
 	public int ending_type;
 
 	/// <summary>
-	/// This is the foreground alpha. back_color is the backdrop's alpha and is raised only once, in
-	/// EndingStart.
+	/// This is the foreground alpha. back_color is the backdrop's alpha: raised in EndingStart and
+	/// lowered at the end of DoEnding.
 	/// </summary>
 	public Color color;
 
@@ -418,19 +418,19 @@ public class Ending : MonoBehaviour
 		ending_status = 0;
 		yield return new WaitForSeconds(2f);
 
-		color = new Color(1f, 1f, 1f, 0.8f);
+		this.back_color = new Color(1f, 1f, 1f, 0.8f);
 		yield return new WaitForSeconds(COLOR_TIME);
 
-		color = new Color(1f, 1f, 1f, 0.6f);
+		this.back_color = new Color(1f, 1f, 1f, 0.6f);
 		yield return new WaitForSeconds(COLOR_TIME);
 
-		color = new Color(1f, 1f, 1f, 0.4f);
+		this.back_color = new Color(1f, 1f, 1f, 0.4f);
 		yield return new WaitForSeconds(COLOR_TIME);
 
-		color = new Color(1f, 1f, 1f, COLOR_TIME);
+		this.back_color = new Color(1f, 1f, 1f, COLOR_TIME);
 		yield return new WaitForSeconds(COLOR_TIME);
 
-		color = new Color(1f, 1f, 1f, 0f);
+		this.back_color = new Color(1f, 1f, 1f, 0f);
 
 		// Clearing running stops OnGUI from drawing anything, including the backdrop.
 		running = false;

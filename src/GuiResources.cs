@@ -288,7 +288,7 @@ public class GuiResources : MonoBehaviour
 		float _top 		= energy_str.rect.yMin + energy_str.rect.height;
 
 		float _left 	= pad;
-		float _per 		= cur / gauge_max;
+		float _per 		= (float)cur / gauge_max;
 		energy_gauge 	= new GuiUtilsGauge (_left,_top,size.w,size.h,_per,gauge_max);
 		energy_gauge.SetTextures (	Textures.any_gauge_front,
 									Textures.any_gauge_back,
@@ -699,7 +699,7 @@ public class GuiResources : MonoBehaviour
 
 		_top	 	= power_str.rect.yMin + power_str.rect.height;
 		_left 		= pad;
-		float _per 	= cur / gauge_max;
+		float _per 	= (float)cur / gauge_max;
 		power_gauge 	= new GuiUtilsGauge (_left,_top,size.w,size.h,_per,gauge_max);
 		power_gauge.SetTextures (	Textures.power_gauge_front,
 									Textures.any_gauge_back,
@@ -722,7 +722,7 @@ public class GuiResources : MonoBehaviour
 		enemy_str 		= new GuiUtils (_left,_top,size.w,size.h);
 
 		_top	 		= enemy_str.rect.yMin + enemy_str.rect.height;
-		float _per 		= cur / gauge_max;
+		float _per 		= (float)cur / gauge_max;
 
 		enemy_gauge 	= new GuiUtilsGauge (_left,_top,n_size.w,n_size.h,_per,gauge_max);
 		enemy_gauge.SetTextures (	Textures.enemy_gauge_front,

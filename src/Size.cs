@@ -28,10 +28,11 @@ public class Size
 		this.wh = w / 2;
 		this.hh = h / 2;
 
-		float g_ratio = w / h;
-		// This is static, so any Size built from a wider ratio switches every later GetRect call
-		// to height-based scaling. It never switches back.
+		// The screen's ratio (short side to long side), not this size's, picks the scaling of later
+		// GetRect calls: height-based on a screen wider than 640x960, width-based otherwise.
+		float g_ratio = Screen.width < Screen.height ? (float)Screen.width / Screen.height : (float)Screen.height / Screen.width;
 		if(g_ratio > SAMPLE_RATIO) ratio_type = RATIO_TYPE.HEIGHT;
+		else ratio_type = RATIO_TYPE.WIDTH;
 	}
 
 	/// <summary>
@@ -57,7 +58,7 @@ public class Size
 		float h;
 
 		// In landscape, the short side is Screen.height, so it stands in for the portrait width.
-		if(Screen.orientation == ScreenOrientation.Portrait)
+		if(Screen.orientation == ScreenOrientation.Portrait || Screen.orientation == ScreenOrientation.PortraitUpsideDown)
 		{
 			w = Screen.width * sample_ratio;
 		}
@@ -85,7 +86,7 @@ public class Size
 		float h;
 
 		// In landscape, the long side is Screen.width, so it stands in for the portrait height.
-		if(Screen.orientation == ScreenOrientation.Portrait)
+		if(Screen.orientation == ScreenOrientation.Portrait || Screen.orientation == ScreenOrientation.PortraitUpsideDown)
 		{
 			h = Screen.height * sample_ratio;
 		}

@@ -83,7 +83,7 @@ public class GuiUtils
         }
         else
         {   //薄く
-            change_color = new Color(1f, 1f, 1f, 3f - tc);
+            change_color = new Color(1f, 1f, 1f, (2f - tc) * 2f);
         }
         count += 0.008f;
 		GUI.color = change_color;

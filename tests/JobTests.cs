@@ -29,7 +29,10 @@ public class JobTests
         using var play = new Play();
         PlayerPrefs.SetInt("ALPAKA_LEVEL", 2);
         PlayerPrefs.SetInt("ALPAKA_EXP", 12);
-        play.Start().Do("wait 2");
+        play.Start();
+        // The gauge shows the saved 12/100 from the first frame: 90% of its 178 pixels, times 0.12.
+        Assert.Contains(play.Look(), l => l.StartsWith("gui any_gauge (x:30, y:30, w:19,"));
+        play.Do("wait 2");
         var look = play.Look();
         Assert.Contains(look, l => l.StartsWith("gui any_gauge "));
         Assert.Equal(new[] { "num_1", "num_2", "slash", "num_1", "num_0", "num_0" }, Energy(play));
@@ -43,6 +46,8 @@ public class JobTests
     public void Feed_knocks_down_then_absorbs_a_food()
     {
         using var play = new Play();
+        PlayerPrefs.SetInt("ALPAKA_EXP", 10);
+        PlayerPrefs.SetInt("ALPAKA_TOTAL_EXP", 10);
         Play.Foods(true);
         play.Start().Do("wait 6");
         play.Tap("alpaka");
@@ -51,7 +56,8 @@ public class JobTests
         play.Tap("alpaka");
         play.Do("wait 3");
         Assert.Empty(play.Seen("alpaka"));
-        Assert.Equal(3, PlayerPrefs.GetInt("ALPAKA_EXP"));
+        Assert.Equal(13, PlayerPrefs.GetInt("ALPAKA_EXP"));
+        Assert.Equal(13, PlayerPrefs.GetInt("ALPAKA_TOTAL_EXP"));
         Assert.Contains(play.Look(), l => l.StartsWith("gui num_3 (x:113, y:12,"));
         Assert.NotEqual("1", PlayerPrefs.GetString("FOOD_CHARGE_TIME_0"));
     }

@@ -172,7 +172,7 @@ public class GuiRules
     }
 
     [Fact]
-    public void Size_scales_the_640x960_design_by_width_until_a_wider_screen_switches_to_height()
+    public void Size_scales_the_640x960_design_by_width_on_a_narrower_screen_and_by_height_on_a_wider_one()
     {
         using var play = new Play();
         Screen.width = 1080;
@@ -181,7 +181,17 @@ public class GuiRules
         {
             Size s = Size.GetRect(320, 160);
             Assert.Equal((540f, 270f), (s.w, s.h));
+            // A wide size of its own does not switch the scaling, nor does holding the device upside down.
             new Size(1000, 1000);
+            Screen.orientation = ScreenOrientation.PortraitUpsideDown;
+            s = Size.GetRect(320, 160);
+            Assert.Equal((540f, 270f), (s.w, s.h));
+            s = Size.GetRectByHeight(320, 160);
+            Assert.Equal((640f, 320f), (s.w, s.h));
+            Screen.width = 1440;
+            Screen.height = 1920;
+            // The next size built reads the new screen.
+            Size.GetRect(320, 160);
             s = Size.GetRect(320, 160);
             Assert.Equal((640f, 320f), (s.w, s.h));
         }
@@ -189,6 +199,7 @@ public class GuiRules
         {
             Screen.width = 640;
             Screen.height = 960;
+            Screen.orientation = ScreenOrientation.Portrait;
         }
     }
 }

@@ -135,6 +135,11 @@ namespace UnityEngine
         {
             return PlayerLoop.StartCoroutine(this, routine);
         }
+
+        public void StopAllCoroutines()
+        {
+            PlayerLoop.StopCoroutines(this);
+        }
     }
 
     public class Transform : Component, IEnumerable

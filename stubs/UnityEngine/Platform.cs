@@ -22,7 +22,7 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return key != KeyCode.None && key == keyUp; }
     }
 
-    public enum ScreenOrientation { Portrait }
+    public enum ScreenOrientation { Portrait, PortraitUpsideDown }
 
     public static class Screen
     {
