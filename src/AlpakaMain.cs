@@ -504,7 +504,7 @@ public class AlpakaMain : Alpaka {
             if (level == 0) {
                 another.transform.position = transform.position;
                 
-                Textures.LoatAnother();
+                Textures.LoadAnother();
                 
                 Vector3 scale_another = new Vector3( 0.95f, 0.83f, 1.0f );
                 

@@ -293,7 +293,7 @@ public class Book : MonoBehaviour {
         {
             GuiResources.book_b_prev.Draw(Textures.prev);
         }
-        if (IsvalidNextDraw() == true)
+        if (IsValidNextDraw() == true)
         {
             GuiResources.book_b_next.Draw(Textures.next);
         }
@@ -425,7 +425,7 @@ public class Book : MonoBehaviour {
         return true;
     }
 
-    bool IsvalidNextDraw()
+    bool IsValidNextDraw()
     {
         // The page + 1 < 8 check comes first and keeps the array index within its 8 levels.
         if (page + 1 < 8 && Data.level_enabled[book_type, page + 1] == 1)

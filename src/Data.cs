@@ -421,9 +421,9 @@ public class Data : MonoBehaviour {
             }
             // A new slot has a 1 in 2 chance and an already unlocked slot a 1 in 5 chance. Either
             // way it only happens at levels 1 to 5.
-            int devide = 2;
-            if(rare_enabled[rare_rand] != 0)devide = 5;
-            int rand = UnityEngine.Random.Range(0, devide);
+            int divide = 2;
+            if(rare_enabled[rare_rand] != 0)divide = 5;
+            int rand = UnityEngine.Random.Range(0, divide);
             if(rand == 1 && level>0 && level <6)
             {
                 Debug.Log("RARE EVOLUTION!!" );

@@ -172,7 +172,7 @@ public class GuiResources : MonoBehaviour
 		// The retry icon sits directly left of the status icon and reuses the same 90x90 size.
 		_left 		= icon_status.rect.xMin - size.w;
 		icon_retry = new GuiUtils(_left,_top,size.w,size.h);
-		icon_retry.Start (GuiUtils.GUI_BRINK);
+		icon_retry.Start (GuiUtils.GUI_BLINK);
 
 		size = Size.GetRectByWidth(82,68);
 
@@ -568,7 +568,7 @@ public class GuiResources : MonoBehaviour
 
 
 		book_current      	= new GuiUtils(_left,_top,size.w,size.h);
-		book_current.Start (GuiUtils.GUI_BRINK);
+		book_current.Start (GuiUtils.GUI_BLINK);
 
 		size		 		= Size.GetRectByWidth(23.2f,26.4f);
 
@@ -672,7 +672,7 @@ public class GuiResources : MonoBehaviour
 
 
 		book_current      = new GuiUtils(_left,_top,size.w,size.h);
-		book_current.Start (GuiUtils.GUI_BRINK);
+		book_current.Start (GuiUtils.GUI_BLINK);
 
 		size 			    = Size.GetRectByWidth(105.3f,22.5f);
 

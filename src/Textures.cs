@@ -382,7 +382,7 @@ public class Textures : MonoBehaviour {
 	/// The "escape" walk frames come from the other type's second stage: type 0 loads the folder
 	/// for type 2 and any other type loads the folder for type 1.
 	/// </summary>
-	public static void LoatAnother () {
+	public static void LoadAnother () {
 		alpaka_another = Resources.Load ("img/a_alpaka_1/alpaka_trans", typeof(Sprite)) as Sprite;
 		
 		if (Data.alpaka_type == 0) {
@@ -427,7 +427,7 @@ public class Textures : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The enemy is stage seven of the other type, matching the type swap in LoatAnother.
+	/// The enemy is stage seven of the other type, matching the type swap in LoadAnother.
 	/// </summary>
 	public static void StartEnemyAlpaka () {
 		StopEnemyAlpaka ();

@@ -3,7 +3,7 @@ using UnityEngine;
 public class GuiUtils 
 {
 	public const int	GUI_NONE	= 0;
-	public const int	GUI_BRINK	= 1;
+	public const int	GUI_BLINK	= 1;
 	public const int	GUI_CLICK	= 2;
 
 
@@ -30,7 +30,7 @@ public class GuiUtils
 	}
 
 	/// <summary>
-	/// Brink and Click change GUI.color. The colour is captured before and restored after drawing,
+	/// Blink and Click change GUI.color. The colour is captured before and restored after drawing,
 	/// so later GUI calls are unaffected.
 	/// </summary>
 	public void Draw(Texture2D texture){
@@ -38,8 +38,8 @@ public class GuiUtils
 		if(texture != null){
 			Color before	= GUI.color;
 			Rect rect2		= rect;
-			if (running == GUI_BRINK) {
-				Brink ();
+			if (running == GUI_BLINK) {
+				Blink ();
 			} else if (running == GUI_CLICK) {
 				Click ();
 			}
@@ -50,7 +50,7 @@ public class GuiUtils
 	}
 
 	/// <summary>
-	/// The tint becomes the colour that Draw restores, and an active Brink or Click effect replaces
+	/// The tint becomes the colour that Draw restores, and an active Blink or Click effect replaces
 	/// it during the draw.
 	/// </summary>
 	public void DrawWithColor(Color color,Texture2D texture){
@@ -69,7 +69,7 @@ public class GuiUtils
 	}
 
     // 点滅
-    public void Brink()
+    public void Blink()
     {
         // One cycle lasts 2 units. At 0.008 per call, that is 250 draws per cycle.
         float tc = count % 2;

@@ -392,7 +392,7 @@ public class FieldRules
         Play.Rival(0, 200);
         play.Start().Do("wait 5");
         Assert.InRange(Share(play, "enemy", "alpaka_7_walk_1", "alpaka_7_walk_2"), 0.35f, 0.65f);
-        Textures.LoatAnother();
+        Textures.LoadAnother();
         GameObject.Find("another").GetComponent<AlpakaAnother>().Escape();
         Assert.InRange(Share(play, "another", "alpaka_2_walk_1", "alpaka_2_walk_2"), 0.35f, 0.65f);
     }
