@@ -89,7 +89,7 @@ public class AlpakaManager : MonoBehaviour
 			// Zero means no charge was ever recorded, so a new timer is started with a one-tick
 			// base plus a random part.
 			if (food_time [i] == 0) {
-                this.Charge(i, 1); ;
+                this.Charge(i, 1);
             } else {
                 food_state[i] = FOOD_STATE.CHARGE;
             }
@@ -128,8 +128,7 @@ public class AlpakaManager : MonoBehaviour
             }
 
             int i;
-            int count = FOOD_MAX;
-            for (i = 0; i < count; i++)
+            for (i = 0; i < FOOD_MAX; i++)
             {
                 if (foods[i].gameObject.activeSelf)
                 {
@@ -241,7 +240,6 @@ public class AlpakaManager : MonoBehaviour
             GuiResources.energy_gauge.SetNextValue(Data.LEVEL_EXP[Data.level + 1], false);
             GuiResources.energy_num.SetNumber(Data.LEVEL_EXP[Data.level + 1], false);
 
-            int alpaka_type = Data.alpaka_type;
             ret = Data.UpdateExp(exp);
             
             StartCoroutine(alpaka.LevelUp());
@@ -291,14 +289,11 @@ public class AlpakaManager : MonoBehaviour
     {
         Data.EnemyDisable();
 
-        int exp = Data.ALPAKA_EXP;
-
         Data.UpdateAlpakaCount();
 
         GuiResources.energy_gauge.SetNextValue(Data.LEVEL_EXP[Data.level + 1], false);
         GuiResources.energy_num.SetNumber(Data.LEVEL_EXP[Data.level + 1], false);
 
-        int alpaka_type = Data.alpaka_type;
         Data.LevelEnable();
 
         StartCoroutine(alpaka.LastLevelUp());

@@ -443,7 +443,7 @@ public class Ending : MonoBehaviour
 		// full over 0.5 s.
 		if (Data.volume_off == 0)
 		{
-			AudioSource audio_source = base.GetComponent<AudioSource>();
+			AudioSource audio_source = GetComponent<AudioSource>();
 			audio_source.volume = 0.5f;
 			audio_source.Play();
 			yield return new WaitForSeconds(0.1f);
@@ -461,7 +461,7 @@ public class Ending : MonoBehaviour
 
 	private IEnumerator StopBGM()
 	{
-		AudioSource audio_source = base.GetComponent<AudioSource>();
+		AudioSource audio_source = GetComponent<AudioSource>();
 		audio_source.volume = 0.9f;
 		yield return new WaitForSeconds(0.5f);
 		audio_source.volume = 0.8f;

@@ -358,7 +358,6 @@ public class GameMain : MonoBehaviour {
 			if (! query_wait && ! TOUCH_RETRY && ! SHOW_FIRST_QUERY && ! SHOW_LAST_QUERY) {
 
 				// アルパカに触れたとき
-				Vector2 pos = new Vector2 (Input.mousePosition.x, Input.mousePosition.y);
 				GameObject obj = Utils.GetObject (Camera.main, 1);
 				if (obj != null) {
 					if (Data.level < 7) {

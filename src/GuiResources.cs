@@ -150,7 +150,7 @@ public class GuiResources : MonoBehaviour
 		_top 		= ending_per.rect.yMin + ending_per.rect.height*0.15f;
 		_left 		= ending_per.rect.xMin + ending_per.rect.width*0.65f;
 		// Each of the four ending flags adds 25, so the shown value is 0, 25, 50, 75 or 100.
-		float _per  = 0;
+		int _per  = 0;
 		for(int i=0;i<4;i++){
 			if(Data.ending_enabled[i]==1){
 				_per+=25;
@@ -159,7 +159,7 @@ public class GuiResources : MonoBehaviour
 
 		ending_per_num		= new GuiUtilsNum (3,_left,_top,size.w,size.h,100);
 		ending_per_num.WhiteEnable();
-		ending_per_num.SetNumber((int)_per, true);
+		ending_per_num.SetNumber(_per, true);
 
 
 		float _h = 0;
@@ -557,7 +557,7 @@ public class GuiResources : MonoBehaviour
 				_enables++;
 			}
 		}
-		float _per2   			= _enables*1.0f / 20*1f*100f;
+		float _per2   			= _enables*1.0f / 20*100f;
 		book_comp_num.SetNumber((int)_per2, true);
 
 

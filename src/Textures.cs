@@ -326,7 +326,7 @@ public class Textures : MonoBehaviour {
 		// This is a preview of the next stage's first standing frame. StopAlpaka does not clear
 		// it, so it stays loaded until the next call replaces it; at the last stage the path may
 		// not exist and the field becomes null.
-		alpaka_next = Resources.Load ("img/a_alpaka_" + (type + 1) + "_" + (i + 1) + "/alpaka_" + (i + 1) + "_" + "stay_1", typeof(Sprite)) as Sprite;
+		alpaka_next = Resources.Load ("img/a_alpaka_" + (type + 1) + "_" + (i + 1) + "/alpaka_" + (i + 1) + "_stay_1", typeof(Sprite)) as Sprite;
 
 		// At level 0 the walking frames reuse the food sprites loaded in Init, so Init must run
 		// first or these stay null.
@@ -527,9 +527,7 @@ public class Textures : MonoBehaviour {
 		book_class = null;
 		Resources.UnloadUnusedAssets ();
 		
-		// The empty string between the type number and the prefix does not change the result; the
-		// path is, for example, "img/a_book_2" plus the prefix.
-		string fore = "img/a_book_" + (alpaka_type + 1) + "" + Data.prefix;
+		string fore = "img/a_book_" + (alpaka_type + 1) + Data.prefix;
 		int i = page + 1;
 		if (page == 0) {
 			book_desc = Resources.Load ("img/a_book_1" + Data.prefix + "/book_desc_1", typeof(Texture2D)) as Texture2D;

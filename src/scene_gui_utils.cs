@@ -37,14 +37,13 @@ public class GuiUtils
 
 		if(texture != null){
 			Color before	= GUI.color;
-			Rect rect2		= rect;
 			if (running == GUI_BLINK) {
 				Blink ();
 			} else if (running == GUI_CLICK) {
 				Click ();
 			}
 
-			GUI.DrawTexture (rect2, texture);
+			GUI.DrawTexture (rect, texture);
 			GUI.color = before;
 		}
 	}
