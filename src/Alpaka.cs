@@ -105,66 +105,66 @@ public class Alpaka : MonoBehaviour
     {
         float y = transform.position.y - am.transform.position.y;
         // The rare branch is checked first, so it overrides every level factor below.
-        if(Data.rare==1 && food_id==-1)
+        if(Data.rare==1 && food_id==FOOD_ID_MAIN)
         {
             return am.transform.position.z + y * 0.98f;
         }
         if(Data.alpaka_type==0) {
-            if (food_id == -1 && Data.level == 0)
+            if (food_id == FOOD_ID_MAIN && Data.level == 0)
             {
                 return am.transform.position.z + y * 0.95f;
             }
-            else if (food_id == -1 && Data.level == 2)
+            else if (food_id == FOOD_ID_MAIN && Data.level == 2)
             {
                 return am.transform.position.z + y * 0.95f;
             }
-            else if (food_id == -1 && Data.level == 3)
+            else if (food_id == FOOD_ID_MAIN && Data.level == 3)
             {
                 return am.transform.position.z + y * 0.9f;
             }
-            else if (food_id == -1 && Data.level == 4)
+            else if (food_id == FOOD_ID_MAIN && Data.level == 4)
             {
                 return am.transform.position.z + y * 0.9f;
             }
-            else if (food_id == -1 && Data.level == 5)
+            else if (food_id == FOOD_ID_MAIN && Data.level == 5)
             {
                 return am.transform.position.z + y * 0.9f;
             }
-            else if (food_id == -1 && Data.level == 6)
+            else if (food_id == FOOD_ID_MAIN && Data.level == 6)
             {
                 return am.transform.position.z + y * 0.85f;
             }
-            else if (food_id == -1 && Data.level == 7)
+            else if (food_id == FOOD_ID_MAIN && Data.level == 7)
             {
                 return am.transform.position.z + y * 0.9f;
             }
             return am.transform.position.z + y;
         } else
         {
-            if (food_id == -1 && Data.level == 1)
+            if (food_id == FOOD_ID_MAIN && Data.level == 1)
             {
                 return am.transform.position.z + y * 1f;
-            } else if (food_id == -1 && Data.level == 2)
+            } else if (food_id == FOOD_ID_MAIN && Data.level == 2)
             {
                 return am.transform.position.z + y * 0.95f;
             }
-            else if (food_id == -1 && Data.level == 3)
+            else if (food_id == FOOD_ID_MAIN && Data.level == 3)
             {
                 return am.transform.position.z + y * 0.95f ;
             }
-            else if (food_id == -1 && Data.level == 4)
+            else if (food_id == FOOD_ID_MAIN && Data.level == 4)
             {
                 return am.transform.position.z + y * 0.9f * 0.9f;
             }
-            else if (food_id == -1 && Data.level == 5)
+            else if (food_id == FOOD_ID_MAIN && Data.level == 5)
             {
                 return am.transform.position.z + y * 0.75f * 0.75f;
             }
-            else if (food_id == -1 && Data.level == 6)
+            else if (food_id == FOOD_ID_MAIN && Data.level == 6)
             {
                 return am.transform.position.z + y * 0.6f * 0.6f;
             }
-            else if (food_id == -1 && Data.level == 7)
+            else if (food_id == FOOD_ID_MAIN && Data.level == 7)
             {
                 return am.transform.position.z + y * 0.9f * 1.1f;
             }
@@ -265,7 +265,7 @@ public class Alpaka : MonoBehaviour
             }
             transform.position = Vector3.MoveTowards(transform.position, target, WALK_SPEED[type,level] * Time.deltaTime * 0.5f);
         }
-        else if (Data.rare == 1 && food_id == -1)
+        else if (Data.rare == 1 && food_id == FOOD_ID_MAIN)
         {
             transform.position = Vector3.MoveTowards(transform.position, target, WALK_RARE_SPEED[Data.rare_level] * Time.deltaTime * 0.5f);
         } else
@@ -351,7 +351,7 @@ public class Alpaka : MonoBehaviour
 
         if (walk_count / v % 2 == 0)
         {
-            if (food_id == -1)
+            if (food_id == FOOD_ID_MAIN)
             {
                 return Textures.alpaka_walk_1;
             }
@@ -361,7 +361,7 @@ public class Alpaka : MonoBehaviour
             }
         }
         else {
-            if (food_id == -1)
+            if (food_id == FOOD_ID_MAIN)
             {
                 return Textures.alpaka_walk_2;
             }
@@ -409,12 +409,12 @@ public class Alpaka : MonoBehaviour
     public virtual void ChangeScale(SCALE scale, int rare, bool prev)
     {
         int level = this.level;
-        if (food_id != -1)
+        if (food_id != FOOD_ID_MAIN)
         {
             rare = 0;
         }
         int type = Data.alpaka_type;
-        if (prev && food_id == -1)
+        if (prev && food_id == FOOD_ID_MAIN)
         {
             rare = Data.prev_rare;
             if (Data.prev_rare == 1)
@@ -440,7 +440,7 @@ public class Alpaka : MonoBehaviour
 
             if (rare == 0)
             {
-                if (food_id != -1 || type==0)
+                if (food_id != FOOD_ID_MAIN || type==0)
                 {
                     transform.localScale = am.scale_stay[level];
                 } else
@@ -457,7 +457,7 @@ public class Alpaka : MonoBehaviour
         {
             if (rare == 0)
             {
-                if (food_id != -1 || type == 0)
+                if (food_id != FOOD_ID_MAIN || type == 0)
                 {
                     transform.localScale = am.scale_walk[level];
                 }
@@ -479,7 +479,7 @@ public class Alpaka : MonoBehaviour
             {
                 if (rare == 0)
                 {
-                    if (food_id != -1 || type == 0)
+                    if (food_id != FOOD_ID_MAIN || type == 0)
                     {
                         transform.localScale = am.scale_attack[level];
                     }
@@ -498,7 +498,7 @@ public class Alpaka : MonoBehaviour
         {
             if (rare == 0)
             {
-                if (food_id != -1 || type == 0)
+                if (food_id != FOOD_ID_MAIN || type == 0)
                 {
                     transform.localScale = am.scale_mix[level];
                 }
@@ -514,7 +514,7 @@ public class Alpaka : MonoBehaviour
         }
         else if (scale == SCALE.DAMAGE)
         {
-            if (food_id != -1 || type == 0)
+            if (food_id != FOOD_ID_MAIN || type == 0)
             {
                 transform.localScale = am.scale_damage[level];
             }

@@ -67,7 +67,7 @@ public class AlpakaEnemy : Alpaka
 
         // The layer is set every frame after the other logic, so this power check decides whether
         // it can be hit, regardless of what Run or Damage set.
-        if(Data.power < 60)
+        if(Data.power < Data.POWER_MAX)
         {
             this.gameObject.layer = 2;
         } else

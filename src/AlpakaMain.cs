@@ -39,7 +39,7 @@ public class AlpakaMain : Alpaka {
 
     public override void Run() {
         this.level = Data.level;
-        this.food_id = -1;
+        this.food_id = FOOD_ID_MAIN;
         base.Run();
 
         // Layer 2 is Unity's Ignore Raycast layer, which keeps this creature from catching pointer
@@ -194,7 +194,7 @@ public class AlpakaMain : Alpaka {
                 StartCoroutine(ChangeTarget(true));
             }
             
-            am.Charge(food.food_id, 600000000);
+            am.Charge(food.food_id, AlpakaManager.CHARGE_MAX);
         }
     }
 

@@ -209,7 +209,7 @@ public class AlpakaManager : MonoBehaviour
 
         // The enemy can be attacked only at power 60 with HP left and while appear is false; the
         // result is not returned.
-        if (enemy.gameObject == food.gameObject && Data.power == 60 && Data.enemy_hp > 0 &&
+        if (enemy.gameObject == food.gameObject && Data.power == Data.POWER_MAX && Data.enemy_hp > 0 &&
             !enemy.appear)
         {
             alpaka.Attack(enemy);
@@ -377,7 +377,7 @@ public class AlpakaManager : MonoBehaviour
     {
         // Valid only for levels 1 to 7 whose exp is below the next threshold; level 8 would read
         // LEVEL_EXP[9].
-        if (Data.level > 0 && Data.level < 8 && Data.exp < Data.LEVEL_EXP[Data.level + 1])
+        if (Data.level > 0 && Data.level < Data.LEVEL_MAX && Data.exp < Data.LEVEL_EXP[Data.level + 1])
         {
             return true;
         }

@@ -372,7 +372,7 @@ public class Book : MonoBehaviour {
         {
             GuiResources.book_b_prev.Draw(Textures.prev);
         }
-        if (page + 1 < 4)
+        if (page + 1 < Data.RARE_MAX)
         {
             GuiResources.book_b_next.Draw(Textures.next);
         }
@@ -412,9 +412,9 @@ public class Book : MonoBehaviour {
         // This local shadows the page field, so the loop leaves the current page untouched.
         int page;
 
-        for (book = 0; book < 2; book++)
+        for (book = 0; book < Data.ALPAKA_TYPE_MAX; book++)
         {
-            for (page = 0; page < 8; page++)
+            for (page = 0; page < Data.LEVEL_MAX; page++)
             {
                 if (Data.level_enabled[book, page] == 0)
                 {
@@ -427,8 +427,8 @@ public class Book : MonoBehaviour {
 
     bool IsValidNextDraw()
     {
-        // The page + 1 < 8 check comes first and keeps the array index within its 8 levels.
-        if (page + 1 < 8 && Data.level_enabled[book_type, page + 1] == 1)
+        // The page + 1 < LEVEL_MAX check comes first and keeps the array index within its 8 levels.
+        if (page + 1 < Data.LEVEL_MAX && Data.level_enabled[book_type, page + 1] == 1)
         {
             return true;
         }

@@ -29,7 +29,7 @@ public class Data : MonoBehaviour {
 
     public static int[] LEVEL_CLASS_RARE = new int[] { 3,4,1,3 };
 
-    public static int[,] level_enabled = new int[2, 8];		//それぞれのレベルのアルパカ表示可否
+    public static int[,] level_enabled = new int[ALPAKA_TYPE_MAX, LEVEL_MAX];		//それぞれのレベルのアルパカ表示可否
     public static int alpaka_type = 0;				//アルパカの種類ステータス 0=green 1=pink
 
     public static int enemy_type = 1;	//敵の種類ステータス　1=dark pink
@@ -43,7 +43,7 @@ public class Data : MonoBehaviour {
 
     public static int game_turn = 0;
 
-    public static int[] rare_enabled = new int[4];
+    public static int[] rare_enabled = new int[RARE_MAX];
     public static int rare = 0;
     public static int rare_level = 0;
 
@@ -60,7 +60,7 @@ public class Data : MonoBehaviour {
 
     public const int RARE_MAX = 4;
     public const int ENDING_MAX = 4;
-    public static int[] ending_enabled = new int[4];	
+    public static int[] ending_enabled = new int[ENDING_MAX];	
 
     public static int ending_now = 0;
 

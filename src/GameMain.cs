@@ -189,9 +189,9 @@ public class GameMain : MonoBehaviour {
 	public void SetEnemyGauge () {
 		Textures.StartEnemyAlpaka ();
 		Textures.StartEnemyFight ();
-		GuiResources.StartPowerGauge (Data.power, 60);
+		GuiResources.StartPowerGauge (Data.power, Data.POWER_MAX);
 		GuiResources.power_gauge.SetNextValue (Data.power, false);
-		GuiResources.StartEnemyGauge (Data.enemy_hp, 200);
+		GuiResources.StartEnemyGauge (Data.enemy_hp, Data.ENEMY_HP_MAX);
 		GuiResources.enemy_gauge.SetNextValue (Data.enemy_hp, false);
 	}
 

@@ -151,7 +151,7 @@ public class GuiResources : MonoBehaviour
 		_left 		= ending_per.rect.xMin + ending_per.rect.width*0.65f;
 		// Each of the four ending flags adds 25, so the shown value is 0, 25, 50, 75 or 100.
 		int _per  = 0;
-		for(int i=0;i<4;i++){
+		for(int i=0;i<Data.ENDING_MAX;i++){
 			if(Data.ending_enabled[i]==1){
 				_per+=25;
 			}
@@ -545,14 +545,14 @@ public class GuiResources : MonoBehaviour
 		// 2 × 8 level flags plus 4 rare flags give 20 entries in all. For example, 13 enabled
 		// gives 13/20 × 100 = 65%.
 		int _enables = 0;
-		for(int j=0;j<2;j++){
-			for(int i=0;i<8;i++){
+		for(int j=0;j<Data.ALPAKA_TYPE_MAX;j++){
+			for(int i=0;i<Data.LEVEL_MAX;i++){
 				if(Data.level_enabled[j,i]==1){
 					_enables++;
 				}
 			}
 		}
-		for(int i=0;i<4;i++){		//レアアルパカ
+		for(int i=0;i<Data.RARE_MAX;i++){		//レアアルパカ
 			if(Data.rare_enabled[i]==1){
 				_enables++;
 			}
