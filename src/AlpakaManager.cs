@@ -122,7 +122,7 @@ public class AlpakaManager : MonoBehaviour
                 game_main.reward_prompt_enabled = false;
             }
 
-            if (Data.level == 7 && UnityEngine.Random.Range(0, 300) == FOOD_MAX)
+            if (Data.level == 7 && UnityEngine.Random.Range(0, 300) == 10)
             {
 
             }

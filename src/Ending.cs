@@ -7,10 +7,7 @@ public class Ending : MonoBehaviour
 
 	public AlpakaManager am;
 
-	/// <summary>
-	/// These are the ending_status values. DoEnding assigns the literals 1 to 3 and OnGUI compares
-	/// against the literals, so both must stay in step with these constants.
-	/// </summary>
+	// ending_status values.
 	private const int ENDING_NONE = 0;
 
 	private const int ENDING_DESC = 1;
@@ -51,9 +48,7 @@ public class Ending : MonoBehaviour
 		GuiResources.StartEnding();
 		running = true;
 
-		// The alpha here is COLOR_TIME (0.2), the same constant as the step wait, so changing
-		// COLOR_TIME also changes this first fade step and every other 0.2 alpha step below.
-		this.back_color = new Color(1f, 1f, 1f, COLOR_TIME);
+		this.back_color = new Color(1f, 1f, 1f, 0.2f);
 		yield return new WaitForSeconds(COLOR_TIME);
 
 		this.back_color = new Color(1f, 1f, 1f, 0.4f);
@@ -75,7 +70,7 @@ public class Ending : MonoBehaviour
 	private void UpDateEndingPer()
 	{
 		int ending_per = 0;
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < Data.ENDING_MAX; i++)
 		{
 			if (Data.ending_enabled[i] == 1)
 			{
@@ -91,9 +86,9 @@ public class Ending : MonoBehaviour
 	private IEnumerator DoEnding()
 	{
 		Textures.StartEndingDesc(ending_type);
-		ending_status = 1;
+		ending_status = ENDING_DESC;
 
-		color = new Color(1f, 1f, 1f, COLOR_TIME);
+		color = new Color(1f, 1f, 1f, 0.2f);
 		yield return new WaitForSeconds(COLOR_TIME);
 
 		color = new Color(1f, 1f, 1f, 0.4f);
@@ -127,7 +122,7 @@ public class Ending : MonoBehaviour
 		color = new Color(1f, 1f, 1f, 0.4f);
 		yield return new WaitForSeconds(COLOR_TIME);
 
-		color = new Color(1f, 1f, 1f, COLOR_TIME);
+		color = new Color(1f, 1f, 1f, 0.2f);
 		yield return new WaitForSeconds(COLOR_TIME);
 
 		color = new Color(1f, 1f, 1f, 0f);
@@ -148,9 +143,9 @@ public class Ending : MonoBehaviour
 			Textures.StartEndingImg(Data.alpaka_type, 0);
 			// The status is set right after the texture is loaded, so OnGUI never draws this layer
 			// with the previous texture.
-			ending_status = 2;
+			ending_status = ENDING_IMG;
 
-			color = new Color(1f, 1f, 1f, COLOR_TIME);
+			color = new Color(1f, 1f, 1f, 0.2f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
 			color = new Color(1f, 1f, 1f, 0.4f);
@@ -176,7 +171,7 @@ public class Ending : MonoBehaviour
 			color = new Color(1f, 1f, 1f, 0.4f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
-			color = new Color(1f, 1f, 1f, COLOR_TIME);
+			color = new Color(1f, 1f, 1f, 0.2f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
 			color = new Color(1f, 1f, 1f, 0f);
@@ -186,7 +181,7 @@ public class Ending : MonoBehaviour
 
 			Textures.StartEndingImg(Data.alpaka_type, 1);
 
-			color = new Color(1f, 1f, 1f, COLOR_TIME);
+			color = new Color(1f, 1f, 1f, 0.2f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
 			color = new Color(1f, 1f, 1f, 0.4f);
@@ -212,7 +207,7 @@ public class Ending : MonoBehaviour
 			color = new Color(1f, 1f, 1f, 0.4f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
-			color = new Color(1f, 1f, 1f, COLOR_TIME);
+			color = new Color(1f, 1f, 1f, 0.2f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
 			color = new Color(1f, 1f, 1f, 0f);
@@ -222,7 +217,7 @@ public class Ending : MonoBehaviour
 
 			Textures.StartEndingImg(Data.alpaka_type, 2);
 
-			color = new Color(1f, 1f, 1f, COLOR_TIME);
+			color = new Color(1f, 1f, 1f, 0.2f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
 			color = new Color(1f, 1f, 1f, 0.4f);
@@ -248,7 +243,7 @@ public class Ending : MonoBehaviour
 			color = new Color(1f, 1f, 1f, 0.4f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
-			color = new Color(1f, 1f, 1f, COLOR_TIME);
+			color = new Color(1f, 1f, 1f, 0.2f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
 			color = new Color(1f, 1f, 1f, 0f);
@@ -258,7 +253,7 @@ public class Ending : MonoBehaviour
 
 			Textures.StartEndingImg(Data.alpaka_type, 3);
 
-			color = new Color(1f, 1f, 1f, COLOR_TIME);
+			color = new Color(1f, 1f, 1f, 0.2f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
 			color = new Color(1f, 1f, 1f, 0.4f);
@@ -284,7 +279,7 @@ public class Ending : MonoBehaviour
 			color = new Color(1f, 1f, 1f, 0.4f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
-			color = new Color(1f, 1f, 1f, COLOR_TIME);
+			color = new Color(1f, 1f, 1f, 0.2f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
 			color = new Color(1f, 1f, 1f, 0f);
@@ -293,9 +288,9 @@ public class Ending : MonoBehaviour
 			yield return new WaitForSeconds(3f);
 
 			Textures.StartEndingStr(0);
-			ending_status = 3;
+			ending_status = ENDING_STR;
 
-			color = new Color(1f, 1f, 1f, COLOR_TIME);
+			color = new Color(1f, 1f, 1f, 0.2f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
 			color = new Color(1f, 1f, 1f, 0.4f);
@@ -321,7 +316,7 @@ public class Ending : MonoBehaviour
 			color = new Color(1f, 1f, 1f, 0.4f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
-			color = new Color(1f, 1f, 1f, COLOR_TIME);
+			color = new Color(1f, 1f, 1f, 0.2f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
 			color = new Color(1f, 1f, 1f, 0f);
@@ -334,9 +329,9 @@ public class Ending : MonoBehaviour
 		if (Data.prefix == "_en")
 		{
 			Textures.StartEndingEmilyStr();
-			ending_status = 3;
+			ending_status = ENDING_STR;
 
-			color = new Color(1f, 1f, 1f, COLOR_TIME);
+			color = new Color(1f, 1f, 1f, 0.2f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
 			color = new Color(1f, 1f, 1f, 0.4f);
@@ -362,7 +357,7 @@ public class Ending : MonoBehaviour
 			color = new Color(1f, 1f, 1f, 0.4f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
-			color = new Color(1f, 1f, 1f, COLOR_TIME);
+			color = new Color(1f, 1f, 1f, 0.2f);
 			yield return new WaitForSeconds(COLOR_TIME);
 
 			color = new Color(1f, 1f, 1f, 0f);
@@ -372,9 +367,9 @@ public class Ending : MonoBehaviour
 		}
 
 		Textures.StartEndingStr(1);
-		ending_status = 3;
+		ending_status = ENDING_STR;
 
-		color = new Color(1f, 1f, 1f, COLOR_TIME);
+		color = new Color(1f, 1f, 1f, 0.2f);
 		yield return new WaitForSeconds(COLOR_TIME);
 
 		color = new Color(1f, 1f, 1f, 0.4f);
@@ -400,7 +395,7 @@ public class Ending : MonoBehaviour
 		color = new Color(1f, 1f, 1f, 0.4f);
 		yield return new WaitForSeconds(COLOR_TIME);
 
-		color = new Color(1f, 1f, 1f, COLOR_TIME);
+		color = new Color(1f, 1f, 1f, 0.2f);
 		yield return new WaitForSeconds(COLOR_TIME);
 
 		color = new Color(1f, 1f, 1f, 0f);
@@ -415,7 +410,7 @@ public class Ending : MonoBehaviour
 
 		// Status 0 hides the foreground layer, but the backdrop keeps drawing until running is
 		// cleared.
-		ending_status = 0;
+		ending_status = ENDING_NONE;
 		yield return new WaitForSeconds(2f);
 
 		this.back_color = new Color(1f, 1f, 1f, 0.8f);
@@ -427,7 +422,7 @@ public class Ending : MonoBehaviour
 		this.back_color = new Color(1f, 1f, 1f, 0.4f);
 		yield return new WaitForSeconds(COLOR_TIME);
 
-		this.back_color = new Color(1f, 1f, 1f, COLOR_TIME);
+		this.back_color = new Color(1f, 1f, 1f, 0.2f);
 		yield return new WaitForSeconds(COLOR_TIME);
 
 		this.back_color = new Color(1f, 1f, 1f, 0f);
@@ -492,15 +487,15 @@ public class Ending : MonoBehaviour
 			// The backdrop is drawn first so that the foreground layers draw over it. All three
 			// foreground states share Textures.ending.
 			GuiResources.ending_back.DrawWithColor(this.back_color, Textures.ending_back);
-			if (ending_status == 1)
+			if (ending_status == ENDING_DESC)
 			{
 				GuiResources.ending_desc.DrawWithColor(this.color, Textures.ending);
 			}
-			else if (ending_status == 2)
+			else if (ending_status == ENDING_IMG)
 			{
 				GuiResources.ending_img.DrawWithColor(this.color, Textures.ending);
 			}
-			else if (ending_status == 3)
+			else if (ending_status == ENDING_STR)
 			{
 				GuiResources.ending_str.DrawWithColor(this.color, Textures.ending);
 			}
